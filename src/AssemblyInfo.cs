@@ -1,0 +1,6 @@
+using System.Reflection;
+using Autodesk.Aec;
+
+[assembly: AssemblyVersion(AssemblyInformation.Version)]
+[assembly: AssemblyFileVersion(AssemblyInformation.Version)]
+[assembly: AssemblyCopyright(AssemblyInformation.Copyright)]
