@@ -258,10 +258,17 @@ namespace Autodesk.Aec.JetDb32
         internal COleDbDataAdapter(OleDbDataAdapter Self)
         {
             m_Self = Self;
+            m_Self.RowUpdating += OnRowUpdating;
         }
         public COleDbDataAdapter(string selectCommandText, IOleDbConnection selectConnection)
         {
             m_Self = new OleDbDataAdapter(selectCommandText, ((COleDbConnection)selectConnection).GetOleDbConnection());
+            m_Self.RowUpdating += OnRowUpdating;
+        }
+        public event RowUpdatingEventHandler RowUpdating;
+        private void OnRowUpdating(object sender, OleDbRowUpdatingEventArgs e)
+        {
+            RowUpdating?.Invoke(this, new COleDbRowUpdatingEventArgs(e));
         }
         public int FillEx(ref object dataSet, string bstrTableName)
         {

@@ -67,10 +67,12 @@ namespace Autodesk.Aec.OleDb32
         int StatementType { get; }
         int Status { get; set; }
     }
+    public delegate void RowUpdatingEventHandler(object sender, IOleDbRowUpdatingEventArgs e);
     public interface IOleDbDataAdapter
     {
         int FillEx(ref object dataSet, string bstrTableName);
         int UpdateEx(ref object dataSet, string bstrTableName);
+        event RowUpdatingEventHandler RowUpdating;
     }
     public interface IOleDbTransaction
     {

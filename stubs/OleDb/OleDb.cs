@@ -124,10 +124,14 @@ namespace System.Data.OleDb
         public OleDbDataAdapter(string selectCommandText, OleDbConnection selectConnection)
         {
             m_Self = new SQLiteDataAdapter(selectCommandText, selectConnection.m_Self);
+            m_Self.RowUpdating += (sender, e) => RowUpdating?.Invoke(this, new OleDbRowUpdatingEventArgs(e));
         }
+        public event OleDbRowUpdatingEventHandler RowUpdating;
         public int Fill(DataSet dataSet, string srcTable) { return m_Self.Fill(dataSet, srcTable); }
         public int Update(DataSet dataSet, string srcTable) { return m_Self.Update(dataSet, srcTable); }
     }
+
+    public delegate void OleDbRowUpdatingEventHandler(object sender, OleDbRowUpdatingEventArgs e);
 
     public sealed class OleDbRowUpdatingEventArgs
     {

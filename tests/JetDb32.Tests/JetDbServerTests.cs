@@ -130,6 +130,28 @@ public class JetDbServerTests : IDisposable
     }
 
     [Fact]
+    public void SkipsTheRowsThatARowUpdatingHandlerSkips()
+    {
+        IOleDbDataAdapter adapter = m_Server.CreateOleDbDataAdapter("SELECT * FROM Parts", m_Connection);
+        m_Server.CreateOleDbCommandBuilder(adapter);
+        adapter.RowUpdating += (sender, e) =>
+        {
+            if ((string)((DataRow)e.Row)["Name"] == "Door" && e.StatementType == (int)StatementType.Update)
+            {
+                e.Status = (int)UpdateStatus.SkipCurrentRow;
+            }
+        };
+        object dataSet = new DataSet();
+        adapter.FillEx(ref dataSet, "Parts");
+        foreach (DataRow part in ((DataSet)dataSet).Tables["Parts"].Rows)
+        {
+            part["Price"] = 1.0;
+        }
+        Assert.Equal(1, adapter.UpdateEx(ref dataSet, "Parts"));
+        Assert.Equal("Door 120.5;Window 1;", Rows());
+    }
+
+    [Fact]
     public void ListsTheTablesInTheSchemaTable()
     {
         Guid tables = new Guid("c8b52229-5cf3-11ce-ade5-00aa0044773d");
