@@ -74,7 +74,7 @@ namespace Autodesk.Aec.JetDb32
         {
             if (paramString.Length == 0)
             {
-                m_Self = new OleDbParameter();
+                m_Self = new OleDbParameter(paramString, oleDbType);
             }
             else
             {
@@ -85,7 +85,7 @@ namespace Autodesk.Aec.JetDb32
         {
             if (paramString.Length == 0)
             {
-                m_Self = new OleDbParameter();
+                m_Self = new OleDbParameter(paramString, value);
             }
             else
             {
@@ -122,7 +122,7 @@ namespace Autodesk.Aec.JetDb32
         {
             if (commandString.Length == 0)
             {
-                m_Self = new OleDbCommand();
+                m_Self = pOleDbConn == null ? new OleDbCommand() : new OleDbCommand(commandString, ((COleDbConnection)pOleDbConn).GetOleDbConnection());
             }
             else
             {

@@ -56,6 +56,9 @@ public class JetDbServerTests : IDisposable
         delete.CommandText = "DELETE FROM Parts WHERE Name = 'Door'";
         Assert.Equal(1, delete.ExecuteNonQuery());
         Assert.Equal("Window 160;", Rows());
+        IOleDbCommand count = Command("");
+        count.CommandText = "SELECT COUNT(*) FROM Parts";
+        Assert.Equal(1L, count.ExecuteScalar());
     }
 
     [Fact]
@@ -92,10 +95,14 @@ public class JetDbServerTests : IDisposable
         Assert.Equal(1, insert.ExecuteNonQuery());
         Assert.Equal("Door 120.5;Window 80;Shelf 12.5;Bench 7;", Rows());
         // OleDbType Integer (3) and VarWChar (202) decide how a value is bound.
-        IOleDbCommand types = Command("SELECT typeof(?) || typeof(?)");
+        IOleDbCommand types = Command("SELECT typeof(?) || typeof(?) || typeof(?) || ?");
         types.Parameters.Add("Count", 3).value = "7";
         types.Parameters.Add("Text", 202).value = 7;
-        Assert.Equal("integertext", types.ExecuteScalar());
+        IOleDbParameter unnamed = m_Server.CreateOleDbParameter("", 3);
+        unnamed.value = "7";
+        types.Parameters.AddParam(unnamed);
+        types.Parameters.AddParam(m_Server.CreateOleDbParameter2("", "!"));
+        Assert.Equal("integertextinteger!", types.ExecuteScalar());
     }
 
     [Fact]
