@@ -26,9 +26,9 @@ namespace Autodesk.Aec.JetDb32
         {
             return new COleDbParameter(paramString, value);
         }
-        public IOleDbDataAdapter CreateOleDbDataAdapter(string paramString, IOleDbConnection pOleDbConn)
+        public IOleDbDataAdapter CreateOleDbDataAdapter(string selectCommandText, IOleDbConnection pOleDbConn)
         {
-            return new COleDbDataAdapter(paramString, pOleDbConn);
+            return new COleDbDataAdapter(selectCommandText, pOleDbConn);
         }
         public IOleDbCommandBuilder CreateOleDbCommandBuilder(IOleDbDataAdapter adapter)
         {

@@ -8,7 +8,7 @@ namespace Autodesk.Aec.OleDb32
         IOleDbCommand CreateOleDbCommand(string commandString, IOleDbConnection pOleDbConn);
         IOleDbParameter CreateOleDbParameter(string paramString, int lOleDbType);
         IOleDbParameter CreateOleDbParameter2(string paramString, object value);
-        IOleDbDataAdapter CreateOleDbDataAdapter(string paramString, IOleDbConnection pOleDbConn);
+        IOleDbDataAdapter CreateOleDbDataAdapter(string selectCommandText, IOleDbConnection pOleDbConn);
         IOleDbCommandBuilder CreateOleDbCommandBuilder(IOleDbDataAdapter adapter);
     }
     public interface IOleDbDataReader
