@@ -72,25 +72,11 @@ namespace Autodesk.Aec.JetDb32
         }
         public COleDbParameter(string paramString, OleDbType oleDbType)
         {
-            if (paramString.Length == 0)
-            {
-                m_Self = new OleDbParameter(paramString, oleDbType);
-            }
-            else
-            {
-                m_Self = new OleDbParameter(paramString, oleDbType);
-            }
+            m_Self = new OleDbParameter(paramString, oleDbType);
         }
         public COleDbParameter(string paramString, object value)
         {
-            if (paramString.Length == 0)
-            {
-                m_Self = new OleDbParameter(paramString, value);
-            }
-            else
-            {
-                m_Self = new OleDbParameter(paramString, value);
-            }
+            m_Self = new OleDbParameter(paramString, value);
         }
         public object value { get { return m_Self.Value; } set { m_Self.Value = value; } }
         public int Direction { get { return (int)m_Self.Direction; } set { m_Self.Direction = (ParameterDirection)value; } }

@@ -63,7 +63,6 @@ namespace System.Data.OleDb
     {
         // Unnamed in SQLite, so that it binds to ? by position.
         internal SQLiteParameter m_Self = new SQLiteParameter();
-        public OleDbParameter() { }
         public OleDbParameter(string name, OleDbType dataType)
         {
             m_Self.DbType = dataType switch
