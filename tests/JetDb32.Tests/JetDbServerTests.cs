@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Data.OleDb;
 using System.IO;
 using Autodesk.Aec.JetDb32;
 using Autodesk.Aec.OleDb32;
@@ -85,20 +86,20 @@ public class JetDbServerTests : IDisposable
     {
         IOleDbCommand insert = Command("INSERT INTO Parts (Name, Price) VALUES (?, ?)");
         insert.Parameters.AddParam(m_Server.CreateOleDbParameter2("Name", "Shelf"));
-        IOleDbParameter price = m_Server.CreateOleDbParameter("Price", 5);
+        IOleDbParameter price = m_Server.CreateOleDbParameter("Price", (int)OleDbType.Double);
         price.value = 12.5;
         insert.Parameters.AddParam(price);
         Assert.Equal(1, insert.ExecuteNonQuery());
         insert.Parameters.Clear();
         insert.Parameters.AddWithValue("Name", "Bench");
-        insert.Parameters.Add("Price", 3).value = 7;
+        insert.Parameters.Add("Price", (int)OleDbType.Integer).value = 7;
         Assert.Equal(1, insert.ExecuteNonQuery());
         Assert.Equal("Door 120.5;Window 80;Shelf 12.5;Bench 7;", Rows());
-        // OleDbType Integer (3) and VarWChar (202) decide how a value is bound.
+        // The OleDbType decides how a value is bound.
         IOleDbCommand types = Command("SELECT typeof(?) || typeof(?) || typeof(?) || ?");
-        types.Parameters.Add("Count", 3).value = "7";
-        types.Parameters.Add("Text", 202).value = 7;
-        IOleDbParameter unnamed = m_Server.CreateOleDbParameter("", 3);
+        types.Parameters.Add("Count", (int)OleDbType.Integer).value = "7";
+        types.Parameters.Add("Text", (int)OleDbType.VarWChar).value = 7;
+        IOleDbParameter unnamed = m_Server.CreateOleDbParameter("", (int)OleDbType.Integer);
         unnamed.value = "7";
         types.Parameters.AddParam(unnamed);
         types.Parameters.AddParam(m_Server.CreateOleDbParameter2("", "!"));
